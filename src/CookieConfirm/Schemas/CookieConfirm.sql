@@ -1,0 +1,9 @@
+CREATE TABLE IF NOT EXISTS CookieConfirm (
+  Id INTEGER PRIMARY KEY AUTOINCREMENT,
+  Url TEXT,
+  Domain TEXT,
+  IPAddress TEXT,
+  Date TEXT,
+  Data TEXT,
+  UserAgent TEXT
+);
