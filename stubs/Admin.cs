@@ -1,7 +1,6 @@
 // Stand-in for the content platform's Elvavex.Web.Models.Admin: admin pages and their JSON endpoints.
 using Elvavex.Contents;
 using Elvavex.Web.Services;
-using Microsoft.AspNetCore.Mvc;
 
 namespace Elvavex.Web.Models.Admin;
 
@@ -50,14 +49,8 @@ public static class AdminEndpoints
   public static void MapAdmin(this IEndpointRouteBuilder app)
   {
     app.MapGet("/admin/sidebar", () => SidebarService.ItemServices.OrderBy(s => s.Order).Select(s => s.Item));
-    app.MapGet("/admin/page/{name}", (string name, [FromServices] IEnumerable<IAdminPageService> pages) =>
+    app.MapGet("/admin/page/{name}", (string name, IEnumerable<IAdminPageService> pages) =>
       pages.FirstOrDefault(p => p.Name == name) is { } page ? Results.Ok(page.GetPage()) : Results.NotFound());
-    app.MapDelete("/admin/page/{name}/{id}", (string name, long id, [FromServices] IEnumerable<IAdminPageService> pages) =>
-    {
-      if (pages.FirstOrDefault(p => p.Name == name) is not { } page)
-        return Results.NotFound();
-      page.Delete(id);
-      return Results.NoContent();
-    });
+    app.MapDelete("/admin/page/{name}/{id}", (string name, long id, IEnumerable<IAdminPageService> pages) => pages.First(p => p.Name == name).Delete(id));
   }
 }

@@ -16,8 +16,7 @@ public abstract class ContentBase(string contentType)
 
 public class RepositoryDbContext : IDisposable
 {
-  /// <summary>The folder of the database files: the working folder by default.</summary>
-  public static string Folder = "";
+  public static string Folder = ""; // of the database files: the working folder by default
 
   public SqliteConnection Connection { get; }
 

@@ -24,7 +24,6 @@ public class SchemaConfigureService(IServiceProvider provider, Action<SchemaConf
 
   public void Configure(string repositoryName) => configure(this, repositoryName);
 
-  /// <summary>Runs on the repository the script that a registered assembly embeds for T's content type.</summary>
   public void CheckSchema<T>(string repositoryName) where T : ContentBase, new()
   {
     foreach (var (assembly, prefix) in provider.GetRequiredService<IOptions<SchemaResourceOptions>>().Value.Resources)
