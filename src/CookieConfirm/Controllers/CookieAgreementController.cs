@@ -1,6 +1,5 @@
 using Elvavex.CookieConfirm.Models;
 using Elvavex.CookieConfirm.Services;
-using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Net.Http.Headers;
 using System.Threading.Tasks;
@@ -23,12 +22,10 @@ public class CookieAgreementController : Controller
   [HttpPost]
   public async Task SetCookieAgreement(string url, string data)
   {
-    HttpContext ctx = HttpContext;
-
     if (string.IsNullOrEmpty(url))
-      url = (string)ctx.Request.Query["url"];
+      url = Request.Query["url"];
     if (string.IsNullOrEmpty(data))
-      data = (string)ctx.Request.Query["data"];
+      data = Request.Query["data"];
 
     if (string.IsNullOrEmpty(url) || string.IsNullOrEmpty(data))
       return;
