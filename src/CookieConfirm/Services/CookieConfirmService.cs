@@ -71,7 +71,7 @@ public class CookieConfirmService(IHttpContextAccessor httpContextAccessor)
     string rawValues = values.ToString();
 
     if (!string.IsNullOrWhiteSpace(rawValues))
-      return (T)Convert.ChangeType(values.ToString(), typeof(T));
+      return (T)Convert.ChangeType(rawValues, typeof(T));
 
     return default;
   }
